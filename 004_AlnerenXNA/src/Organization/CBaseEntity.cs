@@ -1,0 +1,28 @@
+using System;
+using System.Diagnostics;
+using Alneren.Collections;
+
+namespace Alneren.XNA.Organization
+{
+    public class CBaseEntity : CSuperAutoPool
+    {
+        public CBaseEntity()
+        { }
+
+        /// <summary>
+        /// Builds an instance through the pool from the type that declares the current stack
+        /// frame's method, with no constructor arguments.
+        /// </summary>
+        protected static CBaseEntity Create()
+        {
+            StackTrace stack = new StackTrace();
+            Type type = stack.GetFrame(0).GetMethod().DeclaringType;
+
+            CBaseEntity result = (CBaseEntity)CSuperAutoPool.ActivateByType(type, new object[0]);
+            return result;
+        }
+
+        public virtual void Dispose()
+        { }
+    }
+}
