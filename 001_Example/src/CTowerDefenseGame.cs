@@ -131,7 +131,7 @@ namespace Example
             commander.Lives = 50;
             // The build phase comes first, so the player can place towers before the first wave
             // starts.
-            GamePhase = EGamePhase.Build;
+            GamePhase = EGamePhase.building;
 
             #endregion
 

@@ -27,7 +27,7 @@ namespace Example
 			firingRate = 0;
 			range = 0;
 			texture = CGame.instance.LoadTexture2D("TowerWall");
-			buildableTexture = CGame.instance.LoadTexture2D("TowerWall");
+			buildableTexture = CGame.instance.LoadTexture2D("BuildWall");
 			name = "Wall";
 			projectile = null;
 

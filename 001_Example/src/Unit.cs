@@ -73,47 +73,6 @@ namespace Example
 
     #region Default Towers
 
-    public class CTowerWall : CTower
-    {
-        /// <summary>
-        /// The empty constructor builds the template that sits in the buildable list; only the
-        /// CCell overload places a real tower.
-        /// </summary>
-        public CTowerWall()
-        {
-        }
-
-        public CTowerWall(CCell cell) : base(cell)
-        {
-        }
-
-        /// <summary>
-        /// A wall has no firing rate, no range and no projectile, so it only serves to block paths.
-        /// Setting blocksEnemies makes it count as an obstacle when enemy routes are worked out.
-        /// </summary>
-        public override void AssignStatistics()
-        {
-            name = "Wall";
-            blocksEnemies = true;
-            cost = 50;
-            firingRate = 0;
-            range = 0;
-            // The texture is what shows once placed; buildableTexture is the icon offered in the
-            // build menu.
-            texture = CGame.instance.LoadTexture2D("TowerWall");
-            buildableTexture = CGame.instance.LoadTexture2D("BuildWall");
-        }
-
-        /// <summary>
-        /// Create must return this exact type; returning a base or sibling type would place a
-        /// different tower than the one bought.
-        /// </summary>
-        public override CTower Create(CCell cell)
-        {
-            return new CTowerWall(cell);
-        }
-    }
-
     #endregion
 
     //####################################################################
@@ -188,51 +147,6 @@ namespace Example
     //####################################################################
 
     #region Fighter
-
-    public class CTowerAxe2_1 : CTower
-    {
-        /// <summary>
-        /// Tier 1 axe unit reached through upgrade1 of Axeman.
-        /// </summary>
-        public CTowerAxe2_1()
-        {
-        }
-
-        public CTowerAxe2_1(CCell cell) : base(cell)
-        {
-        }
-
-        /// <summary>
-        /// Damage rises from 0.7 to 2.0 over Axeman for twice the cost (200 against 100), and range
-        /// drops slightly from 130 to 128.
-        /// </summary>
-        public override void AssignStatistics()
-        {
-            projectile = new CProjectileInstance();
-            firingSound = "AxeSwing";
-            projectileDamage = 2.0f;
-            projectileDamageType = 1;
-            projectileMaximumSpeed = 8;
-            projectileSlowEffect = .12f;
-            projectileTexture = CGame.instance.LoadTexture2D("ProjectileAxe2");
-
-            name = "Fighter";
-            blocksEnemies = true;
-            cost = 200;
-            firingRate = 16;
-            range = 128;
-            texture = CGame.instance.LoadTexture2D("TowerAxe2_1");
-            // Fighter branches to Warrior (3_1a) or Axe Lord (3_2a); the "a" suffix marks which
-            // tier 1 parent a tier 2 tower comes from.
-            upgrade1 = new CTowerAxe3_1a();
-            upgrade2 = new CTowerAxe3_2a();
-        }
-
-        public override CTower Create(CCell cell)
-        {
-            return new CTowerAxe2_1(cell);
-        }
-    }
 
     //####################################################################
     //#### TOWER PIRATE
@@ -790,93 +704,11 @@ namespace Example
 
     #region Sniper
 
-    public class CTowerLance2_1 : CTower
-    {
-        /// <summary>
-        /// Tier 1 lance unit reached through upgrade1 of Lancer.
-        /// </summary>
-        public CTowerLance2_1()
-        {
-        }
-
-        public CTowerLance2_1(CCell cell) : base(cell)
-        {
-        }
-
-        /// <summary>
-        /// Sniper's range of 128 is shorter than the 140 of the Lancer it upgrades.
-        /// </summary>
-        public override void AssignStatistics()
-        {
-            projectile = new CProjectileInstance();
-            firingSound = "LanceSwing";
-            projectileDamage = 2;
-            projectileDamageType = 2;
-            projectileMaximumSpeed = 8;
-            projectileSlowEffect = .12f;
-            projectileTexture = CGame.instance.LoadTexture2D("ProjectileLance2");
-
-            name = "Sniper";
-            blocksEnemies = true;
-            cost = 200;
-            firingRate = 14;
-            range = 128;
-            texture = CGame.instance.LoadTexture2D("TowerLance2_1");
-            upgrade1 = new CTowerLance3_1a();
-            upgrade2 = new CTowerLance3_2a();
-        }
-
-        public override CTower Create(CCell cell)
-        {
-            return new CTowerLance2_1(cell);
-        }
-    }
-
     //####################################################################
     //#### OFF & DEF TOWER
     //#### Advanced Tower: Offensive and Defensive
     //#### TIER 1a
     //####################################################################
-
-    public class CTowerLance2_2 : CTower
-    {
-        /// <summary>
-        /// Tier 1 lance unit reached through upgrade2 of Lancer.
-        /// </summary>
-        public CTowerLance2_2()
-        {
-        }
-
-        public CTowerLance2_2(CCell cell) : base(cell)
-        {
-        }
-
-        public override void AssignStatistics()
-        {
-            projectile = new CProjectileInstance();
-            firingSound = "LanceSwing";
-            projectileDamage = 3;
-            projectileDamageType = 2;
-            projectileMaximumSpeed = 8;
-            projectileSlowEffect = .15f;
-            projectileTexture = CGame.instance.LoadTexture2D("ProjectileLance2");
-
-            name = "Off & Def";
-            blocksEnemies = true;
-            cost = 300;
-            firingRate = 13;
-            range = 135;
-            texture = CGame.instance.LoadTexture2D("TowerLance2_2");
-            // Off & Def branches to Paladin (3_1b) or Dragon Knight (3_2b).
-            upgrade1 = new CTowerLance3_1b();
-            upgrade2 = new CTowerLance3_2b();
-        }
-
-        public override CTower Create(CCell cell)
-        {
-            return new CTowerLance2_2(cell);
-        }
-    }
 
     #endregion
 
@@ -1267,29 +1099,6 @@ namespace Example
             scoreReward = 1;
             moneyReward = 10;
             texture = CGame.instance.LoadTexture2D("EnemySword2");
-        }
-    }
-
-    internal class CEnemySword3 : CEnemy
-    {
-        public CEnemySword3()
-        {
-        }
-
-        public CEnemySword3(CCell cell) : base(cell)
-        {
-        }
-
-        public override void AssignStatistics()
-        {
-            maximumHP = 30;
-            hp = maximumHP;
-            armorType = 3;
-            acceleration = .3f;
-            maximumSpeed = 2.7f;
-            scoreReward = 1;
-            moneyReward = 15;
-            texture = CGame.instance.LoadTexture2D("EnemySword3");
         }
     }
 

@@ -41,6 +41,17 @@ namespace NordaVo
             won
         }
 
+        /// <summary>
+        /// Weapon and armour types, as the ints that CEnemy.Damage compares.
+        /// </summary>
+        public enum DamageTypes
+        {
+            None,
+            Axe,
+            Lance,
+            Sword
+        }
+
         private EGamePhase myPhase;
 
         public CGame(CIO io, CMap map, CCommander commander)

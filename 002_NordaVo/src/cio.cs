@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using Alneren.XNA;
 using Alneren.XNA.Input;
-using Alneren.XNA.Tilemaps;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using static NordaVo.CGame;
 namespace NordaVo
 {
-    public class CIO : CGame
+    public class CIO : Alneren.XNA.CGame
     {
 
         #region Variables
@@ -626,7 +626,7 @@ namespace NordaVo
 
             HelperDrawing.spriteBatch.End();
 
-            HelperDrawing.DrawArial("Towers:", new Vector2(myBuildBar.Left, 0), 16, Color.White);
+            HelperDrawing.DrawArial("Towers:", new Vector2(myBuildBar.Left, 0), 16, Color.White, EHorizontalTextAlignment.left);
 
             HelperDrawing.spriteBatch.Begin();
 
@@ -665,7 +665,7 @@ namespace NordaVo
                     DrawArial10WithBorder(HelperDrawing.spriteBatch,
                         currentCell.Tower.name + "\nStrength: " + currentCell.Tower.projectileDamage + "\nSpeed:   -" + currentCell.Tower.firingRate
                         + "\nRange:    " + currentCell.Tower.range,
-                        new Vector2(currentTowerMouseRectangle.Left + currentTowerMouseRectangle.Width / 2, currentTowerMouseRectangle.Bottom), EHorizontalTextAlignment.Center,
+                        new Vector2(currentTowerMouseRectangle.Left + currentTowerMouseRectangle.Width / 2, currentTowerMouseRectangle.Bottom), EHorizontalTextAlignment.center,
                         textColor, textBorderColor);
 
                     HelperDrawing.spriteBatch.End();
@@ -679,7 +679,7 @@ namespace NordaVo
 
                         DrawArial10WithBorder(HelperDrawing.spriteBatch,
                             "Level  Up: " + currentCell.Tower.upgrade1.name + "\nCost: " + currentCell.Tower.upgrade1.cost.ToString(),
-                            new Vector2(mouseButtonRectangle.Left + mouseButtonRectangle.Width / 2, mouseButtonRectangle.Bottom), EHorizontalTextAlignment.Center,
+                            new Vector2(mouseButtonRectangle.Left + mouseButtonRectangle.Width / 2, mouseButtonRectangle.Bottom), EHorizontalTextAlignment.center,
                             textColor, textBorderColor);
 
                         HelperDrawing.spriteBatch.End();
@@ -690,7 +690,7 @@ namespace NordaVo
 
                         DrawArial10WithBorder(HelperDrawing.spriteBatch,
                             "Class Up: " + currentCell.Tower.upgrade2.name + "\nCost: " + currentCell.Tower.upgrade2.cost.ToString(),
-                            new Vector2(mouseButtonRectangle.Left + mouseButtonRectangle.Width / 2 - 50, mouseButtonRectangle.Bottom), EHorizontalTextAlignment.Center,
+                            new Vector2(mouseButtonRectangle.Left + mouseButtonRectangle.Width / 2 - 50, mouseButtonRectangle.Bottom), EHorizontalTextAlignment.center,
                             textColor, textBorderColor);
 
                         HelperDrawing.spriteBatch.End();
@@ -702,18 +702,18 @@ namespace NordaVo
 
             DrawArial10WithBorder(HelperDrawing.spriteBatch,
                 "Sword > Axe > Lance > Sword",
-                new Vector2(myBottomBar.Width / 2, myBottomBar.Top + myBottomBar.Height / 4), EHorizontalTextAlignment.Center,
+                new Vector2(myBottomBar.Width / 2, myBottomBar.Top + myBottomBar.Height / 4), EHorizontalTextAlignment.center,
                 textColor, textBorderColor);
 
             DrawArial10WithBorder(HelperDrawing.spriteBatch,
                 "Lives: " + instance.commander.Lives +
                 "     Wave: " + (instance.CurrentWaveIndex + 1) +
-                "     Score: " + instance.commander.score + "     Money: " + instance.commander.money, new Vector2(myBottomBar.Width / 2, myBottomBar.Top), EHorizontalTextAlignment.Center,
+                "     Score: " + instance.commander.score + "     Money: " + instance.commander.money, new Vector2(myBottomBar.Width / 2, myBottomBar.Top), EHorizontalTextAlignment.center,
                 textColor, textBorderColor);
 
             // Assumes CurrentWaveIndex is a valid index into waves.
             DrawArial10WithBorder(HelperDrawing.spriteBatch, instance.waves[instance.CurrentWaveIndex].description, new Vector2(myBottomBar.Width / 2, myBottomBar.Top + myBottomBar.Height / 2),
-                EHorizontalTextAlignment.Center, textColor, textBorderColor);
+                EHorizontalTextAlignment.center, textColor, textBorderColor);
 
             for (int i = 0; i < instance.buildableTowers.Count; i++)
             {
@@ -748,7 +748,7 @@ namespace NordaVo
                     }
 
                     DrawArial10WithBorder(HelperDrawing.spriteBatch, instance.buildableTowers[i].description,
-                        new Vector2(descriptionRectangle.Left, descriptionRectangle.Top), EHorizontalTextAlignment.Left,
+                        new Vector2(descriptionRectangle.Left, descriptionRectangle.Top), EHorizontalTextAlignment.left,
                         textColor, textBorderColor);
                 }
             }
@@ -788,12 +788,12 @@ namespace NordaVo
         {
             switch (alignment)
             {
-                case EHorizontalTextAlignment.Left:
+                case EHorizontalTextAlignment.left:
                     {
                         begunSpriteBatch.DrawString(myArial10, text, position, color);
                         break;
                     }
-                case EHorizontalTextAlignment.Center:
+                case EHorizontalTextAlignment.center:
                     {
                         Vector2 textDimensions = myArial10.MeasureString(text);
                         // Centring shifts the text left by half its measured width, truncated to
@@ -802,7 +802,7 @@ namespace NordaVo
 
                         break;
                     }
-                case EHorizontalTextAlignment.Right:
+                case EHorizontalTextAlignment.right:
                     {
                         Vector2 textDimensions = myArial10.MeasureString(text);
                         begunSpriteBatch.DrawString(myArial10, text, position - new Vector2((int)textDimensions.X, 0), color);
