@@ -46,7 +46,7 @@ CATEGORIES = ["Global", "Default", "Music"]
 VARIABLES = [("NumCueInstances", 5, 0, 0, 1024), ("Distance", 5, 0, 0, 1e9), ("DopplerPitchScalar", 5, 1, 0, 4),
              ("OrientationAngle", 5, 0, -180, 180), ("SpeedOfSound", 1, 343.5, 0, 1e9)]
 BANK, RATE = b"Wave Bank", 22050
-WAVES = [RATE // 10, RATE * 3]  # samples: a short effect wave and a longer music wave
+WAVES = [RATE, RATE * 3]  # samples: a one-second effect wave and a longer music wave
 
 
 def names(items):
