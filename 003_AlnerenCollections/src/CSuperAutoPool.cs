@@ -3,7 +3,7 @@ using System;
 namespace Alneren.Collections
 {
     /// <summary>
-    /// Base for classes whose instances are created by type through one shared pool.
+    /// Base for classes whose instances are created by type, through ActivateByType.
     /// </summary>
     public class CSuperAutoPool
     {
