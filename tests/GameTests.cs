@@ -38,7 +38,7 @@ namespace Tests
             return (CEnemy)Activator.CreateInstance(typeof(CTowerDefenseGame).Assembly.GetType("Example." + name), cell);
         }
 
-        private int TickUntil(Func<bool> done, int limit)
+        private void TickUntil(Func<bool> done, int limit)
         {
             int ticks = 0;
             while (!done())
@@ -46,7 +46,6 @@ namespace Tests
                 Assert.True(ticks++ < limit, "gave up after " + limit + " ticks");
                 Game.Tick();
             }
-            return ticks;
         }
 
         [Fact]
