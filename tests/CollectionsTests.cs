@@ -67,25 +67,24 @@ namespace Tests
         public void ClassDatabaseFilesItemsByExactRuntimeType()
         {
             var database = new CClassDatabase<Animal>();
-            Animal dog = new Dog(), puppy = new Puppy(), cat = new Cat(), cat2 = new Cat();
-            foreach (var animal in new[] { dog, puppy, cat, cat2 }) database.Add(animal);
+            Animal dog = new Dog(), puppy = new Puppy(), cat = new Cat(), cat2 = new Cat(), cat3 = new Cat();
+            foreach (var animal in new[] { dog, puppy, cat, cat2, cat3 }) database.Add(animal);
 
-            Assert.Equal(4, database.Count());
+            Assert.Equal(5, database.Count());
             Assert.Equal(1, database.Count<Dog>());
-            Assert.Equal(2, database.Count(typeof(Cat)));
+            Assert.Equal(3, database.Count(typeof(Cat)));
             Assert.Equal(2, database.CountAssignableFrom<Dog>());
             Assert.Equal(new[] { dog, puppy }.ToHashSet(), database.ActiveAssignableFrom<Dog>().Cast<Animal>().ToHashSet());
             Assert.Equal(new[] { dog, puppy }.ToHashSet(), database.ActiveAssignableFrom(typeof(Dog)).ToHashSet());
             Assert.Same(puppy, database.FirstActiveAssignableFrom<Puppy>());
-            Assert.Equal(new[] { cat, cat2 }, database.Active<Cat>());
-            Assert.Equal(new[] { cat, cat2 }, database.Active(typeof(Cat)));
-            Assert.Equal(4, database.Active().Count());
-
-            database.IndexOf(cat2, out Type type, out int index);
-            Assert.Equal(typeof(Cat), type);
-            Assert.Equal(1, index);
+            Assert.Equal(new[] { cat, cat2, cat3 }, database.Active<Cat>());
+            Assert.Equal(new[] { cat, cat2, cat3 }, database.Active(typeof(Cat)));
+            Assert.Equal(5, database.Active().Count());
 
             database.Remove(cat);
+            database.IndexOf(cat3, out Type type, out int index);
+            Assert.Equal(typeof(Cat), type);
+            database.RemoveAt(type, index);
             database.RemoveAt<Dog>(0);
             database.RemoveAt(typeof(Puppy), 0);
             Assert.Equal(new[] { cat2 }, database.Active());
@@ -134,14 +133,14 @@ namespace Tests
 
         class Entity : CBaseEntity
         {
-            public static CBaseEntity Make() { return Create(); }
+            public static Entity Make() { return (Entity)Create(); }
         }
 
         [Fact]
         public void EntitiesAreCreatedByTypeThroughThePool()
         {
             Assert.IsType<Entity>(CSuperAutoPool.ActivateByType(typeof(Entity), new object[0]));
-            Assert.IsType<CBaseEntity>(Entity.Make());
+            Assert.IsType<Entity>(Entity.Make());
         }
     }
 }

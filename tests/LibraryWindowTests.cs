@@ -199,6 +199,8 @@ namespace Tests
             Assert.False(padPlayer.GamePadEnabled);
             Assert.Null(padPlayer.GamePadPlayerIndex);
             Assert.False(padPlayer.WasLeftJustPressed);
+            inputs.gamePadStates[1].Update(pressed);
+            Assert.False(inputs.WasJustPressed(PlayerIndex.Two, Buttons.Start));
             padPlayer.GamePadMode = CPlayerInput.EGamePadMode.four;
             Assert.Equal(PlayerIndex.Four, padPlayer.GamePadPlayerIndex);
 
@@ -215,6 +217,12 @@ namespace Tests
             keyPlayer.KeyboardEnabled = false;
             keyPlayer.MouseEnabled = false;
             Assert.False(keyPlayer.IsDownPressed);
+            Assert.False(keyPlayer.MouseStates.WasLeftButtonClicked);
+            inputs.KeyboardStates().Update(new KeyboardState(Keys.S, Keys.Escape));
+            inputs.mouseStates.Update(Mouse(ButtonState.Pressed));
+            Assert.False(inputs.KeyboardStates().WasJustPressed(Keys.S));
+            Assert.False(inputs.mouseStates.WasLeftButtonClicked);
+            Assert.False(keyPlayer.WasDownJustPressed);
             Assert.False(keyPlayer.MouseStates.WasLeftButtonClicked);
         }
 

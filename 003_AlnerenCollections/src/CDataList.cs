@@ -165,7 +165,7 @@ namespace Alneren.Collections
 		}
 
 		/// <summary>
-		/// Not the index you think! this will be meaningless!
+		/// The item's slot, as RemoveAt takes it, or -1.
 		/// </summary>
 		internal int IndexOf(T item)
 		{
@@ -173,9 +173,7 @@ namespace Alneren.Collections
 			{
 				if (myItems[myActive[i]].item.Equals(item))
 				{
-					// Returns the position in the sorted active list, e.g. slots {2,5} give 1 for
-					// the item in slot 5, not 5.
-					return i;
+					return myActive[i];
 				}
 			}
 

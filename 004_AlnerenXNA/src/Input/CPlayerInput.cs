@@ -148,8 +148,7 @@ namespace Alneren.XNA.Input
 					case EGamePadMode.none:
 						// Update leaves the pad alone in none mode, so without this reset the last
 						// pressed buttons would keep feeding the shortcuts below.
-						myGamePadStates.current = new GamePadState();
-						myGamePadStates.previous = new GamePadState();
+						myGamePadStates = new CGamePadStates();
 
 						myLastPlayerIndex = null;
 						break;
@@ -192,8 +191,7 @@ namespace Alneren.XNA.Input
 				{
 					// As with the pad, Update skips a disabled keyboard, so blank states stop it
 					// from feeding the shortcuts.
-					myKeyboardStates.current = new KeyboardState();
-					myKeyboardStates.previous = new KeyboardState();
+					myKeyboardStates = new CKeyboardStates();
 				}
 			}
 		}
@@ -221,8 +219,7 @@ namespace Alneren.XNA.Input
 				if( !myMouse )
 				{
 					// Same for the mouse, which none of the shortcuts below read.
-					myMouseStates.current = new MouseState();
-					myMouseStates.previous = new MouseState();
+					myMouseStates = new CMouseStates();
 				}
 			}
 		}

@@ -10,13 +10,13 @@ namespace Alneren.XNA.Organization
         { }
 
         /// <summary>
-        /// Builds an instance through the pool from the type that declares the current stack
-        /// frame's method, with no constructor arguments.
+        /// Builds an instance through the pool from the type that declares the calling method
+        /// (a subclass's own factory), with no constructor arguments.
         /// </summary>
         protected static CBaseEntity Create()
         {
             StackTrace stack = new StackTrace();
-            Type type = stack.GetFrame(0).GetMethod().DeclaringType;
+            Type type = stack.GetFrame(1).GetMethod().DeclaringType;
 
             CBaseEntity result = (CBaseEntity)CSuperAutoPool.ActivateByType(type, new object[0]);
             return result;
