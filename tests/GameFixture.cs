@@ -126,7 +126,7 @@ namespace Tests
         public void ClickClassUp() { Click(1024 - 100 + 16, 768 - 100 + 8); }
         public void ClickDisband() { Click(1024 - 100 - 60 + 16, 768 - 150 + 8); }
 
-        private static MouseState Mouse(int x, int y, ButtonState left)
+        internal static MouseState Mouse(int x, int y, ButtonState left)
         {
             return new MouseState(x, y, 0, left, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
         }

@@ -125,11 +125,6 @@ namespace Tests
             }
         }
 
-        private static MouseState Mouse(ButtonState left)
-        {
-            return new MouseState(0, 0, 0, left, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
-        }
-
         [Fact]
         public void X2_InputsPollTheDevicesOnEachGameTick()
         {
@@ -187,7 +182,7 @@ namespace Tests
             Assert.True(inputs.GamePadStates(PlayerIndex.Two).WasLeftJustPressed);
             Assert.True(inputs.GamePadStates(PlayerIndex.Two).IsLeftPressed);
             inputs.KeyboardStates(0).Update(new KeyboardState(Keys.S, Keys.Escape));
-            inputs.mouseStates.Update(Mouse(ButtonState.Pressed));
+            inputs.mouseStates.Update(GameFixture.Mouse(0, 0, ButtonState.Pressed));
 
             var padPlayer = new CPlayerInput(PlayerIndex.Two, false, false);
             padPlayer.Update(inputs);
@@ -219,7 +214,7 @@ namespace Tests
             Assert.False(keyPlayer.IsDownPressed);
             Assert.False(keyPlayer.MouseStates.WasLeftButtonClicked);
             inputs.KeyboardStates().Update(new KeyboardState(Keys.S, Keys.Escape));
-            inputs.mouseStates.Update(Mouse(ButtonState.Pressed));
+            inputs.mouseStates.Update(GameFixture.Mouse(0, 0, ButtonState.Pressed));
             Assert.False(inputs.KeyboardStates().WasJustPressed(Keys.S));
             Assert.False(inputs.mouseStates.WasLeftButtonClicked);
             Assert.False(keyPlayer.WasDownJustPressed);
