@@ -122,8 +122,10 @@ namespace Tests
         // CSimpleButton tests a click 12 pixels down and right of the pointer, so these points sit 12 pixels up and
         // left of each button's middle.
         public void ClickNextWave() { Click(1024 - 100 - 60 + 16, 768 - 50 + 8); }
-        public void ClickLevelUp() { Click(1024 - 100 - 120 + 16, 768 - 100 + 8); }
-        public void ClickClassUp() { Click(1024 - 100 + 16, 768 - 100 + 8); }
+        public static readonly Point LevelUpButton = new Point(1024 - 100 - 120 + 16, 768 - 100 + 8);
+        public static readonly Point ClassUpButton = new Point(1024 - 100 + 16, 768 - 100 + 8);
+        public void ClickLevelUp() { Click(LevelUpButton.X, LevelUpButton.Y); }
+        public void ClickClassUp() { Click(ClassUpButton.X, ClassUpButton.Y); }
         public void ClickDisband() { Click(1024 - 100 - 60 + 16, 768 - 150 + 8); }
 
         internal static MouseState Mouse(int x, int y, ButtonState left)

@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Alneren.XNA;
 using Example;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using NordaVo;
 using CGame = NordaVo.CGame;
 using Xunit;
@@ -147,6 +149,26 @@ namespace Tests
             });
         }
 
+        /// <summary>
+        /// Draws the window once with the mouse resting at a point, in the test's own step, so that a throw fails the
+        /// test instead of ending the window's thread. After a throw the sprite batch it left begun is ended and the
+        /// mouse is moved off the map and the buttons, so that the window's next frame can be drawn.
+        /// </summary>
+        private void RenderHovering(Point point)
+        {
+            my.IO.inputs.mouseStates.previous = my.IO.inputs.mouseStates.current = GameFixture.Mouse(point.X, point.Y, ButtonState.Released);
+            try
+            {
+                typeof(CIO).GetMethod("OnRender", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(my.IO, null);
+            }
+            catch
+            {
+                HelperDrawing.spriteBatch.End();
+                my.IO.inputs.mouseStates.current = GameFixture.Mouse(0, 700, ButtonState.Released);
+                throw;
+            }
+        }
+
         [Fact]
         public void G3_ManageLevelsUpClassesUpAndDisbandsATower()
         {
@@ -158,6 +180,15 @@ namespace Tests
             {
                 Assert.True(my.IO.sound_select.IsPlaying);
                 Assert.Equal(1, Game.map[5, 5].Tower.verticalOffset);
+
+                // A tower with only one of its two upgrades has nothing to tell of the other one's button.
+                CTower axeman = Game.map[5, 5].Tower, fighter = axeman.upgrade1, pirate = axeman.upgrade2;
+                axeman.upgrade1 = null;
+                RenderHovering(GameFixture.LevelUpButton);
+                axeman.upgrade1 = fighter;
+                axeman.upgrade2 = null;
+                RenderHovering(GameFixture.ClassUpButton);
+                axeman.upgrade2 = pirate;
             });
 
             my.ClickLevelUp();

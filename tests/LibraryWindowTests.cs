@@ -313,6 +313,15 @@ namespace Tests
                 int width = (int)font.MeasureString("one two ").X, line = (int)font.MeasureString("A").Y;
                 Assert.Equal("one two\nthree\nfour", HelperDrawing.WordWrapText("one two three four", new Rectangle(0, 0, width, 500), font, size));
                 Assert.Equal("one two\n", HelperDrawing.WordWrapText("one two three four", new Rectangle(0, 0, width, line), font, size));
+
+                // At twice the native size, text at the bottom of a rectangle stays inside it, bordered or not.
+                Color[,] large = Render(300, 200, device =>
+                {
+                    HelperDrawing.DrawArial("Low", new Rectangle(0, 0, 140, 100), size * 2, Color.White, EHorizontalTextAlignment.left, EVerticalTextAlignment.bottom);
+                    HelperDrawing.DrawArialWithBorder("Low", new Rectangle(150, 0, 150, 100), size * 2, Color.White, Color.Red, EHorizontalTextAlignment.left, EVerticalTextAlignment.bottom);
+                });
+                Assert.True(Any(large, new Rectangle(0, 50, 140, 50), white) && Any(large, new Rectangle(150, 50, 150, 50), white));
+                Assert.False(Any(large, new Rectangle(0, 100, 300, 100), c => c != Color.Black));
             });
         }
 
@@ -429,6 +438,10 @@ namespace Tests
                 var effectForAll = new BasicEffect(my.IO.GraphicsDevice);
                 cylinder.FillWithEffect(effectForAll);
                 Assert.Same(effectForAll, cylinder.Meshes[0].MeshParts[0].Effect);
+
+                Model rectangle = my.IO.Content.Load<Model>(@"Alneren.XNA\Models\Sizeable Rectangle");
+                cylinder.BaseModel = rectangle;
+                Assert.Equal(new CModel(rectangle).BoundingBox, cylinder.BoundingBox);
             });
         }
 
@@ -479,6 +492,14 @@ namespace Tests
                 Assert.Null(combiner.VertexBuffer);
                 combiner.Dispose();
                 Assert.True(combiner.Disposed);
+
+                // A model turned by its bone gives copies whose normals turn with it.
+                Matrix root = model.Root.Transform, quarter = Matrix.CreateRotationY(MathHelper.PiOver2);
+                model.Root.Transform = quarter;
+                var turnedModel = new CModelCombiner<VertexPositionNormalTexture>(model);
+                model.Root.Transform = root;
+                Assert.Equal(Round(Vector3.TransformNormal(combiner.SourceVertices[0].Normal, quarter)), Round(turnedModel.SourceVertices[0].Normal));
+                turnedModel.Dispose();
             });
         }
 
@@ -509,6 +530,14 @@ namespace Tests
                     HelperTexture2D.Set(texture, 0, 0, new Color(10, 20, 30, 0));
                     HelperTexture2D.RemoveAlpha(texture);
                     Assert.Equal(new Color(10, 20, 30, 255), HelperTexture2D.Get(texture, 0, 0));
+                }
+
+                // Only the bottom right pixel joins row 200 to the region; it lies 96 columns and 200 rows from the start.
+                using (var tall = new Texture2D(my.IO.GraphicsDevice, 97, 201))
+                {
+                    HelperTexture2D.Clear(tall, Color.Black);
+                    HelperTexture2D.Set(tall, new Rectangle(0, 200, 96, 1), Color.White);
+                    Assert.Equal(new Rectangle(0, 0, 97, 201), HelperTexture2D.FloodFillBoundary(tall, 0, 0));
                 }
             });
         }

@@ -95,9 +95,9 @@ namespace NordaVo
         {
             this.AssignStatistics();
             // AssignStatistics runs first because LoadSprite reads texture.Width. For a 128x128
-            // sheet this gives 4 frames of 32 wide by 33 high (32 plus 1 pixel of vertical
-            // spacing), 4 per row, at 7 frames per second.
-            LoadSprite(4, texture.Width / 4, texture.Height / 4, 0, 1, 7);
+            // sheet this gives 4 frames of 32 by 32, 4 per row and one row per direction, at 7
+            // frames per second; a quarter of the height is already the whole row stride.
+            LoadSprite(4, texture.Width / 4, texture.Height / 4, 0, 0, 7);
         }
 
         //=========================================================================

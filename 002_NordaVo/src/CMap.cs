@@ -147,6 +147,10 @@ namespace NordaVo
                 AStar_AddToSortedList(CLOSED, eval);
                 AStar_RemoveFromSortedList(OPEN, eval);
 
+                // Only a search from the goal to itself takes the goal from OPEN; every other
+                // search finds the goal as it is reached below.
+                if (eval.X == toCell.X & eval.Y == toCell.Y) { Found = eval; break; }
+
                 // Compute one step
 
                 if (eval.GetDepth() > (Math.Abs(fromCell.X - toCell.X) + Math.Abs(fromCell.Y - toCell.Y)) * 10 |

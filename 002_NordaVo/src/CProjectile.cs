@@ -90,7 +90,7 @@ namespace NordaVo
             // at 1.5 times size.
             begunSpriteBatch.Draw(
                 texture,
-                position - new Vector2(texture.Width * 0.5f, texture.Height * 0.5f),
+                position,
                 null,
                 Color.White,
                 RotationAngle,

@@ -673,7 +673,7 @@ namespace NordaVo
 
                 if (currentCell.Tower != null && currentCell.Tower.upgrade1 != null || currentCell.Tower.upgrade2 != null)
                 {
-                    if (myLevelUpButton.Contains(inputs.mouseStates.PointPosition))
+                    if (currentCell.Tower.upgrade1 != null && myLevelUpButton.Contains(inputs.mouseStates.PointPosition))
                     {
                         HelperDrawing.spriteBatch.Begin();
 
@@ -684,7 +684,7 @@ namespace NordaVo
 
                         HelperDrawing.spriteBatch.End();
                     }
-                    if (myClassUpButton.Contains(inputs.mouseStates.PointPosition))
+                    if (currentCell.Tower.upgrade2 != null && myClassUpButton.Contains(inputs.mouseStates.PointPosition))
                     {
                         HelperDrawing.spriteBatch.Begin();
 

@@ -377,9 +377,8 @@ namespace Alneren.XNA
             EVerticalTextAlignment verticalAlignment)
         {
             Vector2 textTopLeft = new Vector2(rectangle.Left, rectangle.Top);
-            // The vertical placement uses the unscaled measured height, so it only matches the
-            // drawn text when the scale is 1.
-            Vector2 textSize = font.MeasureString(text);
+            // The vertical placement uses the measured height at the scale the text is drawn at.
+            Vector2 textSize = font.MeasureString(text) * ConvertFontSizeToScale(font, size);
 
             switch (verticalAlignment)
             {
@@ -470,8 +469,8 @@ namespace Alneren.XNA
         {
             Vector2 textTopLeft = new Vector2(rectangle.Left, rectangle.Top);
             // This placement is the same as the plain rectangle overload, including the vertical
-            // measure being unscaled.
-            Vector2 textSize = font.MeasureString(text);
+            // measure being scaled.
+            Vector2 textSize = font.MeasureString(text) * ConvertFontSizeToScale(font, size);
 
             switch (verticalAlignment)
             {

@@ -225,7 +225,7 @@ namespace Alneren.XNA
         }
 
         /// <summary>
-        /// A set of points keyed by one int, so Contains and Remove are dictionary lookups.
+        /// A set of points keyed by one long, so Contains and Remove are dictionary lookups.
         /// </summary>
         private class CPointList
         {
@@ -257,13 +257,13 @@ namespace Alneren.XNA
                 return myItems.ContainsKey(Key(point));
             }
 
-            private static int Key(Point point)
+            private static long Key(Point point)
             {
                 // Row-major key. For example, (3, 2) gives 2 * 21474836 + 3.
-                return point.Y * 21474836 + point.X;
+                return point.Y * 21474836L + point.X;
             }
 
-            private Dictionary<int, Point> myItems = new Dictionary<int, Point>();
+            private Dictionary<long, Point> myItems = new Dictionary<long, Point>();
 
             /// <summary>
             /// Walks the values to the given position, so each lookup costs time in proportion to
@@ -354,6 +354,8 @@ namespace Alneren.XNA
                 colors[i].A = 255;
             }
 
+            // Unbinds slot 0 so that SetData is allowed.
+            texture.GraphicsDevice.Textures[0] = null;
             texture.SetData(colors);
         }
 

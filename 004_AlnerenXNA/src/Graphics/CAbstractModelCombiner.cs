@@ -135,6 +135,7 @@ namespace Alneren.XNA.Graphics
             myDisposed = true;
             Clear();
             DisposeBuffers();
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>

@@ -82,9 +82,9 @@ namespace Alneren.XNA.Graphics
             myLookAtPosition = position;
 
             myForward = Vector3.Normalize(position - myPosition);
-            // Normalizing a zero vector gives NaN in every component, and NaN never equals zero,
-            // so this fallback does not catch a target placed at the camera position.
-            if (myForward == Vector3.Zero)
+            // Normalizing a zero vector gives NaN in every component, so a target placed at the
+            // camera position falls back to Forward.
+            if (position == myPosition)
             {
                 myForward = Vector3.Forward;
             }

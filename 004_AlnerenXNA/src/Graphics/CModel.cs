@@ -78,9 +78,8 @@ namespace Alneren.XNA.Graphics
         public Model BaseModel
         {
             get { return myModel; }
-            // Replacing the model does not reset the cached bounds, so BoundingBox and
-            // BoundingSphere keep describing the previous model once they have been built.
-            set { myModel = value; }
+            // Replacing the model drops the cached bounds, so they are built again for it.
+            set { myModel = value; myBoundingsCreated = false; }
         }
         /// <summary>
         /// Replaces all the model's effects with the one specified.

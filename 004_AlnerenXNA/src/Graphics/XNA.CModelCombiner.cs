@@ -33,7 +33,8 @@ namespace Alneren.XNA.Graphics
             mySingleCopyVertices = new VertexType[model.Meshes[0].MeshParts[0].VertexBuffer.VertexCount];
             model.Meshes[0].MeshParts[0].VertexBuffer.GetData<VertexType>( mySingleCopyVertices );
 
-            // The parent bone's absolute transform is baked into the single-copy positions, so
+            // The parent bone's absolute transform is baked into the single-copy positions and
+            // normals, so
             // each copy's matrix in Add places the model as it sits in its own bone hierarchy.
             Matrix[] shit = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo( shit );
@@ -43,6 +44,7 @@ namespace Alneren.XNA.Graphics
             for ( int i = 0; i < mySingleCopyVertices.Length; ++i )
             {
                 HelperVertexType<VertexType>.SetPosition( ref mySingleCopyVertices[ i ], Vector3.Transform( HelperVertexType<VertexType>.GetPosition( ref mySingleCopyVertices[ i ] ), mat ) );
+                HelperVertexType<VertexType>.SetNormal( ref mySingleCopyVertices[ i ], Vector3.TransformNormal( HelperVertexType<VertexType>.GetNormal( ref mySingleCopyVertices[ i ] ), mat ) );
             }
 
             mySingleCopyIndices = new short[model.Meshes[0].MeshParts[0].IndexBuffer.IndexCount];

@@ -68,8 +68,9 @@ namespace Alneren.XNA.Input
         public void Tick()
         {
             // With no pad connected, this stays the shared default instance, which Tick never
-            // updates.
+            // updates, and there is no lowest index.
             lowestConnectedGamePadStates = myDefaultGamepadStates;
+            myLowestConnectedPlayerIndex = null;
 
             bool setFirst = false;
             for (int i = 0; i < gamePadStates.Length; i ++)

@@ -37,7 +37,7 @@ namespace Alneren.XNA.Input
 
 		public CPlayerInput( EGamePadMode gamePad, bool keyboard, bool mouse )
 		{
-			myGamePad = gamePad;
+			GamePadMode = gamePad;
 			myKeyboard = keyboard;
 			myMouse = mouse;
 		}

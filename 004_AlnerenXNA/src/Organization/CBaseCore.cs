@@ -70,6 +70,8 @@ namespace Alneren.XNA.Organization
                 // none exists yet.
                 mySimulation = new SimulationClass();
             }
+            // Until then the handler stays, and tries again on the next tick.
+            if (mySimulation == null) { return; }
 
             mySimulation.Initialize();
 
