@@ -110,7 +110,7 @@ namespace NordaVo
 
             AStar_AddToSortedList(OPEN, new CSearchStep(x, y, null));
 
-            int Count;
+            int index;
 
             do
             {
@@ -129,16 +129,16 @@ namespace NordaVo
                 // only give cell lookups, not cost order.
                 IList<CSearchStep> lst = OPEN.Values;
 
-                float lol;
-                for (Count = 0; Count <= lst.Count - 1; Count++)
+                float cost;
+                for (index = 0; index <= lst.Count - 1; index++)
                 {
                     // Cost is the path length so far plus the straight-line distance to the goal.
                     // For example, a step 3 moves in and 4 cells from the goal costs 7.
-                    lol = lst[Count].GetCost(toCell.X, toCell.Y);
-                    if (lol < min)
+                    cost = lst[index].GetCost(toCell.X, toCell.Y);
+                    if (cost < min)
                     {
-                        min = lol;
-                        eval = lst[Count];
+                        min = cost;
+                        eval = lst[index];
                     }
                 }
 

@@ -79,7 +79,7 @@ namespace NordaVo
 
         #endregion
 
-        private int refund;
+        private int refundDivisor;
         private KeyboardState keyboardStateCurrent;
         private KeyboardState keyboardStatePrevious;
 
@@ -102,7 +102,7 @@ namespace NordaVo
             inputs = new CInputs(this);
 
             // Divisor for the sell refund; 2 gives back half a tower's cost, rounded down.
-            refund = 2;
+            refundDivisor = 2;
 
             globalFramesPerSecond = 15;
             globalTimePerFrame = 1.0f / globalFramesPerSecond;
@@ -287,10 +287,10 @@ namespace NordaVo
                     }
                     else if (myDestroyButton.enabled && myDestroyButton.Contains(inputs.mouseStates.PointPosition))
                     {
-                        // Selling refunds cost divided by refund with integer division; with
-                        // refund set to 2, a tower costing 75 returns 37. This runs before Dispose
-                        // because the tower is still read here.
-                        instance.commander.money += instance.map[mySelectedBuiltTower.X, mySelectedBuiltTower.Y].Tower.cost / refund;
+                        // Selling refunds cost divided by refundDivisor with integer division;
+                        // with refundDivisor set to 2, a tower costing 75 returns 37. This runs
+                        // before Dispose because the tower is still read here.
+                        instance.commander.money += instance.map[mySelectedBuiltTower.X, mySelectedBuiltTower.Y].Tower.cost / refundDivisor;
 
                         CCell currentCell = instance.map[mySelectedBuiltTower.X, mySelectedBuiltTower.Y];
                         currentCell.Tower.Dispose();

@@ -263,18 +263,18 @@ namespace Alneren.Collections
             {
                 // Snapshot of the keys, so the GetList call in ActiveAssignableFrom(Type) may add
                 // an entry during iteration without breaking this loop.
-                var kvps = CGenericListPool.Activate<Type>();
-                foreach (var value in myLists.Keys)
+                var types = CGenericListPool.Activate<Type>();
+                foreach (var type in myLists.Keys)
                 {
-                    kvps.Add(value);
+                    types.Add(type);
                 }
 
-                for (int i = 0; i < kvps.Count; i++)
+                for (int i = 0; i < types.Count; i++)
                 {
-                    yield return kvps[i];
+                    yield return types[i];
                 }
 
-                CGenericListPool.Deactivate(kvps);
+                CGenericListPool.Deactivate(types);
                 yield break;
             }
         }

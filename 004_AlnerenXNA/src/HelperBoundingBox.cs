@@ -132,11 +132,11 @@ namespace Alneren.XNA
         public static Vector3 RandomPositionWithin(Random random, BoundingBox box)
         {
             Vector3 result = new Vector3();
-            Vector3 zeroToOne = box.Max - box.Min;
+            Vector3 size = box.Max - box.Min;
             // NextDouble is in [0,1), so the result may touch Min but never reaches Max.
-            result.X = (float)random.NextDouble() * zeroToOne.X + box.Min.X;
-            result.Y = (float)random.NextDouble() * zeroToOne.Y + box.Min.Y;
-            result.Z = (float)random.NextDouble() * zeroToOne.Z + box.Min.Z;
+            result.X = (float)random.NextDouble() * size.X + box.Min.X;
+            result.Y = (float)random.NextDouble() * size.Y + box.Min.Y;
+            result.Z = (float)random.NextDouble() * size.Z + box.Min.Z;
             return result;
         }
     }

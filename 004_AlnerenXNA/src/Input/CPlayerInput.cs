@@ -54,7 +54,7 @@ namespace Alneren.XNA.Input
 		}
 
 		// Reads data in from the given inputs object and updates all our states,
-		// can be used in conjunction with CInputs.NUpdate() for synchronous input
+		// can be used in conjunction with CInputs.Tick() for synchronous input
 		public void Update( CInputs inputs )
 		{
 			// Gamepad updates
