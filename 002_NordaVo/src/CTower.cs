@@ -253,7 +253,7 @@ namespace NordaVo
             }
             else
             {
-                begunSpriteBatch.Draw(texture, Cell.TopLeftPosition - new Vector2((float)frameWidth * .5f - 32, (float)frameHeight * .5f - 28), GetFrameRectangle(currentFrame), Color.White, 0, new Vector2(frameWidth / 2, frameHeight / 2), 1.5f, SpriteEffects.None, 0.6f);
+                begunSpriteBatch.Draw(texture, Cell.TopLeftPosition - new Vector2(frameWidth * .5f - 32, frameHeight * .5f - 28), GetFrameRectangle(currentFrame), Color.White, 0, new Vector2(frameWidth / 2, frameHeight / 2), 1.5f, SpriteEffects.None, 0.6f);
 
             }
             if (projectile == null)

@@ -19,9 +19,8 @@ namespace Alneren.Collections
 
             if (listQueue.Count > 0)
             {
-                var nextList = listQueue.Dequeue();
                 // The cast holds because lists are only queued under their own element type.
-                return (List<T>)nextList;
+                return (List<T>)listQueue.Dequeue();
             }
             else
             {

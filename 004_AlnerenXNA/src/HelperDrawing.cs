@@ -686,8 +686,8 @@ namespace Alneren.XNA
             {
                 // This maps pixel coordinates to clip space with Y flipped. On an 800 by 600
                 // viewport, x 0 to 800 becomes -1 to 1, and y 0 to 600 becomes 1 to -1.
-                float xScalar = 1.0f / (((float)myGame.GraphicsDevice.Viewport.Width) / 2.0f);
-                float yScalar = 1.0f / (((float)myGame.GraphicsDevice.Viewport.Height) / 2.0f);
+                float xScalar = 1.0f / (myGame.GraphicsDevice.Viewport.Width / 2.0f);
+                float yScalar = 1.0f / (myGame.GraphicsDevice.Viewport.Height / 2.0f);
                 return Matrix.CreateScale(xScalar, yScalar, 1.0f) * Matrix.CreateScale(1.0f, -1.0f, 1.0f) * Matrix.CreateTranslation(-1, 1, 0);
             }
         }

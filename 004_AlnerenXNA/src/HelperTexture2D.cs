@@ -106,7 +106,7 @@ namespace Alneren.XNA
 
             while (open.Count > 0)
             {
-                Point point = (Point) open[0];
+                Point point = open[0];
                 open.Remove(point);
 
                 FloodFill_Expand(colors, new Point(point.X - 1, point.Y), open, findColor, color);
@@ -173,7 +173,7 @@ namespace Alneren.XNA
 
             while (open.Count > 0)
             {
-                Point p = (Point)open[0];
+                Point p = open[0];
                 open.Remove(p);
                 closed.Add(p);
 

@@ -18,8 +18,7 @@ namespace Alneren.XNA.Organization
             StackTrace stack = new StackTrace();
             Type type = stack.GetFrame(1).GetMethod().DeclaringType;
 
-            CBaseEntity result = (CBaseEntity)CSuperAutoPool.ActivateByType(type, new object[0]);
-            return result;
+            return (CBaseEntity)CSuperAutoPool.ActivateByType(type, new object[0]);
         }
 
         public virtual void Dispose()
