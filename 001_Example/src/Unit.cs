@@ -107,7 +107,7 @@ namespace Example
             projectileDamage = 0.7f;
             // Damage types shown are 1 for axe, 2 for lance and 3 for sword. Changing this number
             // moves the tower to a different place in the weapon triangle.
-            projectileDamageType = 1;
+            projectileDamageType = (int)CGame.DamageTypes.Axe;
             projectileMaximumSpeed = 8;
             // Slow effect grows along every upgrade path, here from .1 at tier 0 to between .12
             // and .5 at tier 2.
@@ -176,7 +176,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "AxeSwing";
             projectileDamage = 3f;
-            projectileDamageType = 1;
+            projectileDamageType = (int)CGame.DamageTypes.Axe;
             projectileMaximumSpeed = 8;
             projectileSlowEffect = .15f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileAxe2");
@@ -230,7 +230,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "AxeSwing";
             projectileDamage = 10;
-            projectileDamageType = 1;
+            projectileDamageType = (int)CGame.DamageTypes.Axe;
             projectileMaximumSpeed = 9;
             projectileSlowEffect = 0.2f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileAxe3");
@@ -268,7 +268,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "AxeSwing";
             projectileDamage = 10;
-            projectileDamageType = 1;
+            projectileDamageType = (int)CGame.DamageTypes.Axe;
             projectileMaximumSpeed = 9;
             projectileSlowEffect = 0.2f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileAxe3");
@@ -306,7 +306,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "AxeSwing";
             projectileDamage = 13;
-            projectileDamageType = 1;
+            projectileDamageType = (int)CGame.DamageTypes.Axe;
             projectileMaximumSpeed = 9;
             projectileSlowEffect = 0.25f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileAxe3");
@@ -344,7 +344,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "AxeSwing";
             projectileDamage = 15;
-            projectileDamageType = 1;
+            projectileDamageType = (int)CGame.DamageTypes.Axe;
             projectileMaximumSpeed = 8;
             projectileSlowEffect = 0.3f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileAxe3");
@@ -395,7 +395,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "SwordSwing";
             projectileDamage = .7f;
-            projectileDamageType = 3;
+            projectileDamageType = (int)CGame.DamageTypes.Sword;
             projectileMaximumSpeed = 8;
             projectileSlowEffect = .1f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileSword1");
@@ -449,7 +449,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "SwordSwing";
             projectileDamage = 2;
-            projectileDamageType = 3;
+            projectileDamageType = (int)CGame.DamageTypes.Sword;
             projectileMaximumSpeed = 8;
             projectileSlowEffect = .12f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileSword2");
@@ -493,7 +493,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "SwordSwing";
             projectileDamage = 1;
-            projectileDamageType = 3;
+            projectileDamageType = (int)CGame.DamageTypes.Sword;
             projectileMaximumSpeed = 9;
             projectileSlowEffect = .3f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileSword2");
@@ -543,7 +543,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "SwordSwing";
             projectileDamage = 6;
-            projectileDamageType = 3;
+            projectileDamageType = (int)CGame.DamageTypes.Sword;
             projectileMaximumSpeed = 8;
             projectileSlowEffect = 0.2f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileSword3");
@@ -581,7 +581,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "SwordSwing";
             projectileDamage = 8;
-            projectileDamageType = 3;
+            projectileDamageType = (int)CGame.DamageTypes.Sword;
             projectileMaximumSpeed = 8;
             projectileSlowEffect = 0.3f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileSword3");
@@ -618,7 +618,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "SwordSwing";
             projectileDamage = 7;
-            projectileDamageType = 3;
+            projectileDamageType = (int)CGame.DamageTypes.Sword;
             projectileMaximumSpeed = 8;
             projectileSlowEffect = 0.25f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileSword3");
@@ -669,7 +669,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "LanceSwing";
             projectileDamage = .7f;
-            projectileDamageType = 2;
+            projectileDamageType = (int)CGame.DamageTypes.Lance;
             projectileMaximumSpeed = 8;
             projectileSlowEffect = .1f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileLance1");
@@ -742,7 +742,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "LanceSwing";
             projectileDamage = 9;
-            projectileDamageType = 2;
+            projectileDamageType = (int)CGame.DamageTypes.Lance;
             projectileMaximumSpeed = 8;
             projectileSlowEffect = 0.5f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileLance3");
@@ -779,7 +779,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "LanceSwing";
             projectileDamage = 6;
-            projectileDamageType = 2;
+            projectileDamageType = (int)CGame.DamageTypes.Lance;
             projectileMaximumSpeed = 8;
             projectileSlowEffect = 0.2f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileLance3");
@@ -817,7 +817,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "LanceSwing";
             projectileDamage = 10;
-            projectileDamageType = 2;
+            projectileDamageType = (int)CGame.DamageTypes.Lance;
             projectileMaximumSpeed = 9;
             projectileSlowEffect = 0.25f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileLance3");
@@ -854,7 +854,7 @@ namespace Example
             projectile = new CProjectileInstance();
             firingSound = "LanceSwing";
             projectileDamage = 9;
-            projectileDamageType = 2;
+            projectileDamageType = (int)CGame.DamageTypes.Lance;
             projectileMaximumSpeed = 8;
             projectileSlowEffect = 0.2f;
             projectileTexture = CGame.instance.LoadTexture2D("ProjectileLance3");
@@ -907,7 +907,7 @@ namespace Example
             hp = maximumHP;
             // Armor type 1 is the axe. Each armed enemy group shares one armor type across its
             // three ranks.
-            armorType = 1;
+            armorType = (int)CGame.DamageTypes.Axe;
             acceleration = .1f;
             // Within one weapon, each rank is a little faster: axe goes 1.8, 1.9, 2.0.
             maximumSpeed = 1.8f;
@@ -936,7 +936,7 @@ namespace Example
         {
             maximumHP = 25;
             hp = maximumHP;
-            armorType = 1;
+            armorType = (int)CGame.DamageTypes.Axe;
             acceleration = .1f;
             maximumSpeed = 1.9f;
             scoreReward = 1;
@@ -962,7 +962,7 @@ namespace Example
         {
             maximumHP = 42;
             hp = maximumHP;
-            armorType = 1;
+            armorType = (int)CGame.DamageTypes.Axe;
             acceleration = .1f;
             maximumSpeed = 2;
             scoreReward = 1;
@@ -993,7 +993,7 @@ namespace Example
         {
             maximumHP = 7;
             hp = maximumHP;
-            armorType = 2;
+            armorType = (int)CGame.DamageTypes.Lance;
             acceleration = .1f;
             maximumSpeed = 2.1f;
             scoreReward = 1;
@@ -1016,7 +1016,7 @@ namespace Example
         {
             maximumHP = 21;
             hp = maximumHP;
-            armorType = 2;
+            armorType = (int)CGame.DamageTypes.Lance;
             acceleration = .1f;
             maximumSpeed = 2.2f;
             scoreReward = 1;
@@ -1039,7 +1039,7 @@ namespace Example
         {
             maximumHP = 35;
             hp = maximumHP;
-            armorType = 2;
+            armorType = (int)CGame.DamageTypes.Lance;
             acceleration = .1f;
             maximumSpeed = 2.3f;
             scoreReward = 1;
@@ -1070,7 +1070,7 @@ namespace Example
         {
             maximumHP = 5;
             hp = maximumHP;
-            armorType = 3;
+            armorType = (int)CGame.DamageTypes.Sword;
             acceleration = .3f;
             maximumSpeed = 2.5f;
             scoreReward = 1;
@@ -1093,7 +1093,7 @@ namespace Example
         {
             maximumHP = 17;
             hp = maximumHP;
-            armorType = 3;
+            armorType = (int)CGame.DamageTypes.Sword;
             acceleration = .3f;
             maximumSpeed = 2.6f;
             scoreReward = 1;
@@ -1124,7 +1124,7 @@ namespace Example
         {
             maximumHP = 2;
             hp = maximumHP;
-            armorType = 0;
+            armorType = (int)CGame.DamageTypes.None;
             acceleration = .1f;
             maximumSpeed = 1.5f;
             scoreReward = 1;
@@ -1150,7 +1150,7 @@ namespace Example
         {
             maximumHP = 200;
             hp = maximumHP;
-            armorType = 0;
+            armorType = (int)CGame.DamageTypes.None;
             acceleration = .3f;
             maximumSpeed = 1.5f;
             scoreReward = 20;
@@ -1176,7 +1176,7 @@ namespace Example
         {
             maximumHP = 600;
             hp = maximumHP;
-            armorType = 0;
+            armorType = (int)CGame.DamageTypes.None;
             acceleration = .3f;
             maximumSpeed = 2;
             scoreReward = 20;
@@ -1203,7 +1203,7 @@ namespace Example
         {
             maximumHP = 1000;
             hp = maximumHP;
-            armorType = 0;
+            armorType = (int)CGame.DamageTypes.None;
             acceleration = .3f;
             maximumSpeed = 3;
             scoreReward = 20;

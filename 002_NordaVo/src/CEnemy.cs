@@ -15,9 +15,9 @@ namespace NordaVo
         //Sound that enemy makes when taking damage.
         public Cue receiveDamageSound = null;
         /*Alright, this is confusing! armorType stands for the enemy's armor type
-         * 0 = normal; 1 = fire; 2 = ice; 3 = electric. The numbers determine the 
+         * 0 = none; 1 = axe; 2 = lance; 3 = sword. The numbers determine the 
          * filter for damage. If the armorType is
-         * fire, ice, or electric then taking the correct damage type is normal
+         * axe, lance, or sword then taking the correct damage type is normal
          * and ineffectual (or blocked) damage is 1.75 times less. So to take damage
          * from the other two types would be doubled. You can see this in the
          * Damage(float, typeOfDamage) method*/
@@ -278,20 +278,20 @@ namespace NordaVo
             //says if the damage is the same type of the armor, you take normal damage.
             //if the armor is the type just before the damage, the damage is blocked (divided by 1.75).
             //if the type of damage is one before the armor, you take double damage.
-            if (armorType == typeOfDamage || armorType == 0)
+            if (armorType == typeOfDamage || armorType == (int)CGame.DamageTypes.None)
             {
                 this.hp -= amount;
                 //no sound for normal damage.
                 receiveDamageSound = null;
             }
 
-            else if (armorType == typeOfDamage - 1 || armorType == 3 && typeOfDamage == 1)
+            else if (armorType == typeOfDamage - 1 || armorType == (int)CGame.DamageTypes.Sword && typeOfDamage == (int)CGame.DamageTypes.Axe)
             {
                 hp -= amount / 1.75f; //blocked damage.
                 receiveDamageSound = CGame.instance.io.soundbank.GetCue("Blocked");
             }
 
-            else if (typeOfDamage == armorType - 1 || typeOfDamage == 3 && armorType == 1)
+            else if (typeOfDamage == armorType - 1 || typeOfDamage == (int)CGame.DamageTypes.Sword && armorType == (int)CGame.DamageTypes.Axe)
             {
                 hp -= amount * 2; //bad damage.
                 receiveDamageSound = CGame.instance.io.soundbank.GetCue("Hit");
