@@ -6,7 +6,7 @@ and every sound cue plays a silent 16-bit mono PCM wave. Run from anywhere: pyth
 """
 import os, struct, zlib
 
-CONTENT = os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "001_Example", "Content")
+CONTENT = os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "Example", "Content")
 
 # name: (width, height, (r, g, b))
 CELL, TOWER, ENEMY = (32, 32), (320, 64), (128, 128)
