@@ -87,9 +87,6 @@ namespace Alneren.XNA
                 rectangle.X,
                 rectangle.Y,
                 0f);
-            // worldMatrix is computed but not passed anywhere; the effect gets the three matrices
-            // separately.
-            Matrix worldMatrix = presetMatrix * viewMatrix * projectionMatrix;
 
             // BasicEffect takes alpha as 0-1, so 255 gives 1.
             myEffect.Alpha = (float)color.A / 255;

@@ -90,15 +90,15 @@ namespace Alneren.XNA
         public static void Scale(ref BoundingBox box, float scale)
         {
             // Half of the box size
-            Vector3 prevVector = (box.Max - box.Min) * 0.5f;
+            Vector3 offset = (box.Max - box.Min) * 0.5f;
             // boundingBox X size * scale - boundingBox X size
             // etc
-            prevVector *= (scale - 1f);
+            offset *= (scale - 1f);
 
             // Each side moves out by half size times (scale-1); a box 2 wide with scale 3 gains 2
             // per side and becomes 6 wide.
-            box.Max = box.Max + prevVector;
-            box.Min = box.Min - prevVector;
+            box.Max = box.Max + offset;
+            box.Min = box.Min - offset;
         }
 
         /// <summary>

@@ -247,7 +247,7 @@ namespace Alneren.XNA
             string returnStr = "";
             bool isFirstWord = true;
 
-            Vector2 pos = Vector2.Zero;
+            Vector2 lineSize = Vector2.Zero;
             float scale = ConvertFontSizeToScale(font, fontSize);
 
             for (int iii = 0; iii < arrayOfWords.Length; iii++)
@@ -255,14 +255,14 @@ namespace Alneren.XNA
                 // The candidate line is measured with the next word and a trailing space, then
                 // scaled the same way the draw methods scale, so the limits are compared in
                 // on-screen pixels.
-                pos = font.MeasureString(returnStr + arrayOfWords[iii] + " ");
-                pos *= scale;
+                lineSize = font.MeasureString(returnStr + arrayOfWords[iii] + " ");
+                lineSize *= scale;
 
                 // When the text with the next word would be taller than the rectangle, the text
                 // built so far is returned and the remaining words are dropped.
-                if (pos.Y > rectangle.Height) { return returnStr; }
+                if (lineSize.Y > rectangle.Height) { return returnStr; }
 
-                if (pos.X <= rectangle.Width)
+                if (lineSize.X <= rectangle.Width)
                 {
                     if (returnStr.Length == 0) { returnStr = "" + arrayOfWords[iii]; }
                     else { if (!isFirstWord) { returnStr += " "; } returnStr += arrayOfWords[iii]; }
