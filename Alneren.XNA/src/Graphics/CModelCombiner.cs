@@ -34,7 +34,8 @@ namespace Alneren.XNA.Graphics
             model.Meshes[0].MeshParts[0].VertexBuffer.GetData<VertexType>( mySingleCopyVertices );
 
             // The parent bone's absolute transform is baked into the single-copy positions and
-            // normals, so each copy's matrix in Add places the model as it sits in its own bone hierarchy.
+            // normals, so each copy's matrix in Add places the model as it sits in its own bone
+            // hierarchy.
             Matrix[] boneTransforms = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo( boneTransforms );
             var mat = boneTransforms[model.Meshes[0].ParentBone.Index];
